@@ -1,0 +1,85 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class AABBCollisions : ACoinsCollisions
+{
+    private struct AABB
+    {
+        public Vector2 min;
+        public Vector2 max;
+    }
+
+    private AABB _previous;
+
+    public AABBCollisions(PlayerScript player, List<CoinScript> coins)
+    {
+        this._player = player;
+        this._coins = coins;
+    }
+
+    public override void CheckCoinsCollision()
+    {
+        AABB _point;
+        _point.max = new Vector2(this._player.transform.position.x + StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y + StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
+        _point.min = new Vector2(this._player.transform.position.x - StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y - StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
+
+        AABB _range;
+        _range.max = _point.max.x > this._previous.max.x ? _point.max : this._previous.max;
+        _range.min = _point.min.x < this._previous.min.x ? _point.min : this._previous.min;
+
+        for (int i = 0; i < this._coins.Count; i++)
+        {
+            if (this._coins[i].IsActive())
+            {
+                AABB _coin;
+                _coin.max = new Vector2(this._coins[i].transform.position.x + StaticMeasuresScript.Instance.GetCoinSize() / 2.0f, this._coins[i].transform.position.y + StaticMeasuresScript.Instance.GetCoinSize());
+                _coin.min = new Vector2(this._coins[i].transform.position.x - StaticMeasuresScript.Instance.GetCoinSize(), this._coins[i].transform.position.y - StaticMeasuresScript.Instance.GetCoinSize());
+
+                if (this.TestAABBOverlap(_range, _coin))
+                {
+                    this._coins[i].Grab();
+                }
+            }
+        }
+        
+        this._previous = _point;
+    }
+
+    private bool TestAABBOverlap(AABB a, AABB b)
+    {
+        float d1x = b.min.x - a.max.x;
+        float d1y = b.min.y - a.max.y;
+        float d2x = a.min.x - b.max.x;
+        float d2y = a.min.y - b.max.y;
+
+        if (d1x > 0f || d1y > 0.0f)
+            return false;
+
+        if (d2x > 0.0f || d2y > 0.0f)
+            return false;
+
+        return true;
+    }
+
+    public override void Draw()
+    {
+        if (this._player == null)
+        {
+            return;
+        }
+
+        AABB _point;
+        _point.max = new Vector2(this._player.transform.position.x + StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y + StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
+        _point.min = new Vector2(this._player.transform.position.x - StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y - StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
+
+        AABB _range;
+        _range.max = _point.max.x > this._previous.max.x ? _point.max : this._previous.max;
+        _range.min = _point.min.x < this._previous.min.x ? _point.min : this._previous.min;
+
+        Gizmos.color = Color.green;
+        Gizmos.DrawLine(new Vector3(_range.min.x, _range.min.y, this._player.transform.position.z), new Vector3(_range.min.x, _range.max.y, this._player.transform.position.z));
+        Gizmos.DrawLine(new Vector3(_range.min.x, _range.max.y, this._player.transform.position.z), new Vector3(_range.max.x, _range.max.y, this._player.transform.position.z));
+        Gizmos.DrawLine(new Vector3(_range.max.x, _range.max.y, this._player.transform.position.z), new Vector3(_range.max.x, _range.min.y, this._player.transform.position.z));
+        Gizmos.DrawLine(new Vector3(_range.max.x, _range.min.y, this._player.transform.position.z), new Vector3(_range.min.x, _range.min.y, this._player.transform.position.z));
+    }
+}
