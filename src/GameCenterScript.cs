@@ -7,6 +7,15 @@ using UnityEngine.UI;
 
 public class GameCenterScript : MonoBehaviour
 {
+	public enum AchievementType
+	{
+		SCORE_10 = 5,
+		SCORE_25 = 6,
+		SCORE_50 = 7,
+		SCORE_100 = 8,
+		CONTINUE = 9
+	}
+
 	[SerializeField]
 	private string[] _androidAchievements, _iosAchievements;
 

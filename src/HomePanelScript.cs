@@ -342,7 +342,7 @@ public class HomePanelScript : MonoBehaviour
 			for (int i = 0; i < _continueUI.Length; i++) {
 				_continueUI [i].ResetTrigger ("show");
 				_continueUI [i].SetTrigger ("show");
-				ResetTrigger(_continueUI[i], "show");
+				StartCoroutine(ResetTrigger(_continueUI[i], "show"));
 			}
 
 			yield return new WaitForSeconds (2.5f);
@@ -420,7 +420,7 @@ public class HomePanelScript : MonoBehaviour
 			case ShowResult.Finished:
 				for (int i = 0; i < _continueUI.Length; i++) {
 					_continueUI [i].SetTrigger ("hide");
-					ResetTrigger(_continueUI[i], "hide");
+					StartCoroutine(ResetTrigger(_continueUI[i], "hide"));
 				}
 
 				OnContinueClicked ();
@@ -442,10 +442,10 @@ public class HomePanelScript : MonoBehaviour
 		for (int i = 0; i < _continueUI.Length; i++) {
 			if (i < 2) {
 				_continueUI [i].SetTrigger ("pop");
-				ResetTrigger(_continueUI[i], "pop");
+				StartCoroutine(ResetTrigger(_continueUI[i], "pop"));
 			} else {
 				_continueUI [i].SetTrigger ("hide");
-				ResetTrigger(_continueUI[i], "hide");
+				StartCoroutine(ResetTrigger(_continueUI[i], "hide"));
 			}
 		}
 	}

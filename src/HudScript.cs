@@ -24,6 +24,8 @@ public class HudScript : MonoBehaviour
 		CoinScript.OnCoinGrabbed += AddCoin;
 		BlockScript.OnWrongBlockChanged += SaveBestScoreAndCoinAmount;
 		RewardCoinsContainerScript.OnRewardTaken += AddCoins;
+
+		UpdateUI ();
 	}
 
 	void OnDestroy()

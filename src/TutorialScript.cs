@@ -68,6 +68,7 @@ public class TutorialScript : MonoBehaviour {
 	}
 
 	void ShowFirstPanel(){
+		OnTutorialScreen(0);
 		for(int i = 0; i<_tutPanels1.Length; i++){
 			_tutPanels1[i].GetComponent<Animator>().SetTrigger("show");
 		}
@@ -82,6 +83,7 @@ public class TutorialScript : MonoBehaviour {
 
 	IEnumerator SecondPanelDelay(){
 		yield return new WaitForSeconds(0.5f);
+		OnTutorialScreen(1);
 		for(int i = 0; i<_tutPanels2.Length; i++){
 			_tutPanels2[i].GetComponent<Animator>().SetTrigger("show");
 		}
@@ -99,6 +101,7 @@ public class TutorialScript : MonoBehaviour {
 
 	IEnumerator ThirdPanelDelay(){
 		yield return new WaitForSeconds(0.5f);
+		OnTutorialScreen(2);
 		for(int i = 0; i<_tutPanels3.Length; i++){
 			_tutPanels3[i].GetComponent<Animator>().SetTrigger("show");
 		}
