@@ -96,7 +96,7 @@ public class JobTests
         Assert.Equal("1", play.Text("Score"));
         Assert.Equal(1, play.Printed("sound color_row"));
         Assert.All(passed[0].transform.parent.GetComponentsInChildren<BlockScript>(), b => Assert.Equal(play.ShipColor, b.DefaultColor));
-        Assert.True(play.Runner.Find<BoardScript>().CurrentSpeedMultiplier > 1);
+        Assert.Equal((Mathf.Log(1 + 0.1f * Camera.main.aspect + 53, 1.02f) - 200) * 0.85f, play.Runner.Find<BoardScript>().CurrentSpeedMultiplier, 4);
 
         Color before = play.ShipColor;
         Assert.True(play.Until(() => play.Printed("sound color_change") == 1, 20, true));
