@@ -139,7 +139,7 @@ public class Runner
         if (ship != null && ship._playerPosScript != null)
             Engine.Print("ship " + ship._playerPosScript.name + " x " + ship._playerPosScript.transform.position.x.ToString("0.00", CultureInfo.InvariantCulture)
                 + ", colour " + rowData.GetIndexByColor(colors.CurrentColor));
-        if (rowData != null) Engine.Print("palette " + rowData.GetCurrentPalette().name);
+        if (rowData != null) Engine.Print("palette " + rowData.GetCurrentPalette().name + ", ship " + Scenes.ShipData.GetCurrentShip().name);
         Engine.Print("COINS " + PlayerPrefs.GetInt("COINS") + ", BEST " + PlayerPrefs.GetInt("BEST") + ", CurrentScore " + PlayerPrefs.GetInt("CurrentScore"));
     }
 }

@@ -56,7 +56,7 @@ public class RowData : ScriptableObject {
 	private List<ColorRow> _takenRows = new List<ColorRow>();
 
 	/// <summary>
-	/// Hands out, at random, an ordering that no other row holds.
+	/// Hands out, at random, one of the 24 orderings of 0..3 that no other row holds.
 	/// </summary>
 	public ColorRow GetRow () {
 		List<ColorRow> free = new List<ColorRow>();
