@@ -117,7 +117,7 @@ public class Runner
             case "wait": Wait(float.Parse(argument, CultureInfo.InvariantCulture)); break;
             case "click": Click(argument); break;
             case "swipe": Swipe(argument == "right"); break;
-            case "key": Key(argument == "escape" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), argument, true)); break;
+            case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), argument, true)); break;
             case "pause": Engine.Pause(true); break;
             case "resume": Engine.Pause(false); break;
             case "state": State(); break;

@@ -176,7 +176,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     /// <summary>The host presses keys and moves the touch; the scripts read them for one frame.</summary>
     public static class Input
@@ -264,7 +264,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor }
+    public enum RuntimePlatform { Android, IPhonePlayer }
 
     public static class Application
     {
@@ -314,7 +314,5 @@ namespace UnityEngine
             if (!prefabs.TryGetValue(path, out GameObject prefab)) return null;
             return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
         }
-
-        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
     }
 }

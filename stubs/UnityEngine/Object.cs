@@ -28,7 +28,6 @@ namespace UnityEngine
         public override string ToString() { return name; }
 
         public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return Engine.Find(type).FirstOrDefault(); }
@@ -55,8 +54,6 @@ namespace UnityEngine
             foreach (Type type in components)
                 if (!typeof(Transform).IsAssignableFrom(type)) AddComponent(type);
         }
-
-        public GameObject() : this("New Game Object") { }
 
         internal Component Attach(Component c)
         {
