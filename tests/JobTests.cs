@@ -37,8 +37,10 @@ public class JobTests
         play.Runner.Wait(0.6f);
         Assert.Equal(1, play.Alpha("Tutorial"));
         Assert.Equal(0, play.Alpha("MenuPanel"));
+        Assert.False(play.Runner.Click("TutorialNext3"));
         for (int panel = 0; panel < 3; panel++)
         {
+            Assert.Equal(1, play.Alpha("Tutorial" + (panel + 1)));
             Assert.Equal(Color.white, play.Runner.Find<Image>("Dot" + panel).color);
             Assert.Equal(0.3f, play.Runner.Find<Image>("Dot" + (panel + 1) % 3).color.a);
             Assert.True(play.Runner.Click("TutorialNext" + (panel + 1)));
@@ -88,7 +90,7 @@ public class JobTests
     [Fact]
     public void Score_ABlockOfTheShipsColourScoresRecoloursItsRowSpeedsUpAndStripesSwitchTheColour()
     {
-        var play = new Play(4);
+        var play = new Play(1);
         var passed = new List<BlockScript>();
         BlockScript.OnProperBlockChanged += block => passed.Add(block);
         play.StartRun();
@@ -108,7 +110,7 @@ public class JobTests
     [Fact]
     public void Coins_PassingACoinGrabsItWithItsPairAndSavesIt()
     {
-        var play = new Play(4);
+        var play = new Play(1);
         CoinScript[] coins = play.Runner.Find("CoinManager").GetComponentsInChildren<CoinScript>();
         int activeBefore = 0;
         play.StartRun();
@@ -127,7 +129,7 @@ public class JobTests
     [Fact]
     public void GameOver_OffersAContinueAtItsPriceThenShowsScoreAndANewBest()
     {
-        var play = new Play(4);
+        var play = new Play(1);
         PlayerPrefs.SetInt("BEST", 1);
         play.StartRun();
         Assert.True(play.ScoreTo(4));
@@ -153,7 +155,7 @@ public class JobTests
     [Fact]
     public void ContinueForCoins_PaysResumesSlowerOnceARunAndNotWhenShort()
     {
-        var play = new Play(4, coins: 100);
+        var play = new Play(1, coins: 100);
         play.StartRun();
         Assert.True(play.ScoreTo(4));
         Assert.True(play.Die());
@@ -365,7 +367,7 @@ public class JobTests
     [Fact]
     public void Achievements_SignInReportEachOnceAndShowTheScreensAndThePage()
     {
-        var play = new Play(4);
+        var play = new Play(1);
         Assert.True(Social.localUser.authenticated);
         for (int run = 1; run <= 2; run++)
         {
@@ -392,7 +394,7 @@ public class JobTests
     [Fact]
     public void Ads_BannerDuringARunHiddenInTheMenuAndAnInterstitialOnTheFifthReturn()
     {
-        var play = new Play(3);
+        var play = new Play(1);
         play.Runner.Click("PlayButton");
         play.Runner.Wait(0.4f);
         Assert.Equal(0, play.Printed("banner shown"));

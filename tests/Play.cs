@@ -41,6 +41,7 @@ public class Play
     /// <summary>Plays a run from the menu until the countdown has ended.</summary>
     public void StartRun()
     {
+        _plannedRow = null;
         Runner.Click("PlayButton");
         Runner.Wait(3.2f);
     }

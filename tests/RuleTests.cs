@@ -31,7 +31,7 @@ public class RuleTests
     [Fact]
     public void RowsComingBackToTheTopShowThreeColoursWithTheShipsCurrentAndNext()
     {
-        var play = new Play(4);
+        var play = new Play(1);
         play.StartRun();
         ColorManagerScript colors = play.Runner.Find<ColorManagerScript>();
         RowScript[] rows = play.Runner.Find<BoardScript>().GetComponentsInChildren<RowScript>();
