@@ -37,10 +37,7 @@ public class GameplaySoundScript : MonoBehaviour
 
 		SFXControllerScript.Instance.Play ("color_row");
 
-		_currentBlock = (_currentBlock + 1) % _maxCoins;
-		if (_currentBlock == 0) {
-			_currentBlock = _maxCoins;
-		}
+		_currentBlock++;
 	}
 
 	private void ResetCoinSound(BlockScript block)
@@ -51,11 +48,7 @@ public class GameplaySoundScript : MonoBehaviour
 
 	private void CoinGrabbed()
 	{
-		_currentCoin = (_currentCoin + 1) % _maxCoins;
-
-		if (_currentCoin == 0) {
-			_currentCoin = _maxCoins;
-		}
+		_currentCoin++;
 
 		if (_currentBlock != _currentCoin) {
 			_currentCoin = 1;
@@ -70,6 +63,6 @@ public class GameplaySoundScript : MonoBehaviour
 			GameCenterScript.ReportProgress (4);
 		}
 
-		SFXControllerScript.Instance.Play ("coin_" + _currentCoin);
+		SFXControllerScript.Instance.Play ("coin_" + ((_currentCoin - 1) % _maxCoins + 1));
 	}
 }

@@ -63,7 +63,7 @@ public class MarkerScript : MonoBehaviour
 
 			for (int j = 0; j < _markers.Length; j++) {
 				Color spriteAlpha = _markers [j].GetComponent<SpriteRenderer>().color;
-				spriteAlpha = new Color (1f, 1f, 1f, Mathf.Lerp (spriteAlpha.a, 1f, Time.deltaTime*0.9f));
+				spriteAlpha = new Color (1f, 1f, 1f, Mathf.Lerp (spriteAlpha.a, 1f, Time.deltaTime * 10f));
 				_markers [j].GetComponent<SpriteRenderer>().color = spriteAlpha;
 			}
 		}

@@ -85,7 +85,7 @@ public class RewardCoinsContainerScript : MonoBehaviour {
 				}
 			}
 
-		int currentScore = Convert.ToInt16(_coinsText.text);
+		int currentScore = Convert.ToInt32(_coinsText.text);
 		int updatedScore = currentScore + _reward;
 
 		while(currentScore < updatedScore) {
@@ -96,7 +96,7 @@ public class RewardCoinsContainerScript : MonoBehaviour {
 			_coinsText.GetComponent<Text>().fontSize -= 10;
 		}
 
-		currentScore--;
+		currentScore = updatedScore;
 		_coinsText.text = currentScore.ToString();
 
 		yield return new WaitForSeconds(0.5f);

@@ -30,7 +30,7 @@ public class RowScript : ARowScript
 
 	private BoardScript _board;
 
-	private float[] points = new float[2];
+	private float[] points;
 	private float _estimate;
 	private static readonly float INIT_ANIMATION_TIME = 2.0f;
 
@@ -45,6 +45,7 @@ public class RowScript : ARowScript
 		EnableMovement = false;
 
 		_blocks = new List<BlockScript> (GetComponentsInChildren<BlockScript> ());
+		points = new float[_blocks.Count];
 
 		Camera cam = Camera.main;
 		_rightMax = cam.orthographicSize * cam.aspect;

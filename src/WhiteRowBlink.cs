@@ -14,6 +14,10 @@ public class WhiteRowBlink : MonoBehaviour {
 		_sprite = GetComponent<SpriteRenderer>();
 	}
 
+	void OnDestroy(){
+		BlockScript.OnProperBlockChanged -= BlinkRow;
+	}
+
 	void BlinkRow(BlockScript block){
 		if(_blinkCoroutine != null){
 			StopCoroutine(_blinkCoroutine);

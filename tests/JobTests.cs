@@ -168,6 +168,7 @@ public class JobTests
         Assert.Equal(Mathf.Max(1.2f, speed * 0.7f), play.Runner.Find<BoardScript>().CurrentSpeedMultiplier, 4);
         play.Runner.Wait(3.5f);
         Assert.Equal(2, play.Printed("sound ready_steady"));
+        Assert.All(play.Runner.Find("Markers").GetComponentsInChildren<SpriteRenderer>(), m => Assert.True(m.color.a > 0.9f));
 
         Assert.True(play.Die());
         play.Runner.Wait(0.7f);
@@ -229,6 +230,12 @@ public class JobTests
         Assert.Equal(1, play.Alpha("MenuPanel"));
         Assert.False(play.Runner.Find<Button>("EarnCoinsButton").enabled);
         Assert.False(play.Runner.Click("EarnCoinsButton"));
+
+        PlayerPrefs.SetInt("COINS", 40000);
+        Assert.True(play.Runner.Click("ScoreEarnCoinsButton"));
+        play.Runner.Wait(5f);
+        Assert.Equal(40035, PlayerPrefs.GetInt("COINS"));
+        Assert.Equal("40035", play.Text("RewardCoinsText"));
     }
 
     [Fact]

@@ -132,13 +132,17 @@ public class RuleTests
     {
         var play = new Play(1);
         BlockScript block = play.Runner.Find<BlockScript>("Row2Block0");
-        for (int i = 1; i <= 8; i++)
+        for (int i = 1; i <= 28; i++)
         {
             BlockScript.OnProperBlockChanged(block);
             CoinScript.OnCoinGrabbed();
-            Assert.Equal("sound coin_" + i, play.Runner.Lines.Last());
+            Assert.Equal("sound coin_" + i, play.Runner.Lines.Last(l => l.StartsWith("sound")));
         }
         Assert.Equal(1, PlayerPrefs.GetInt("android_achievement_1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("android_achievement_4"));
+        BlockScript.OnProperBlockChanged(block);
+        CoinScript.OnCoinGrabbed();
+        Assert.Equal(1, PlayerPrefs.GetInt("android_achievement_4"));
         BlockScript.OnProperBlockChanged(block);
         BlockScript.OnProperBlockChanged(block);
         CoinScript.OnCoinGrabbed();
