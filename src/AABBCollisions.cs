@@ -15,6 +15,8 @@ public class AABBCollisions : ACoinsCollisions
     {
         this._player = player;
         this._coins = coins;
+        this._previous.max = new Vector2(player.transform.position.x + StaticMeasuresScript.Instance.GetShipSize() / 2.0f, player.transform.position.y + StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
+        this._previous.min = new Vector2(player.transform.position.x - StaticMeasuresScript.Instance.GetShipSize() / 2.0f, player.transform.position.y - StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
     }
 
     public override void CheckCoinsCollision()
@@ -24,16 +26,16 @@ public class AABBCollisions : ACoinsCollisions
         _point.min = new Vector2(this._player.transform.position.x - StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y - StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
 
         AABB _range;
-        _range.max = _point.max.x > this._previous.max.x ? _point.max : this._previous.max;
-        _range.min = _point.min.x < this._previous.min.x ? _point.min : this._previous.min;
+        _range.max = new Vector2(Mathf.Max(_point.max.x, this._previous.max.x), Mathf.Max(_point.max.y, this._previous.max.y));
+        _range.min = new Vector2(Mathf.Min(_point.min.x, this._previous.min.x), Mathf.Min(_point.min.y, this._previous.min.y));
 
         for (int i = 0; i < this._coins.Count; i++)
         {
             if (this._coins[i].IsActive())
             {
                 AABB _coin;
-                _coin.max = new Vector2(this._coins[i].transform.position.x + StaticMeasuresScript.Instance.GetCoinSize() / 2.0f, this._coins[i].transform.position.y + StaticMeasuresScript.Instance.GetCoinSize());
-                _coin.min = new Vector2(this._coins[i].transform.position.x - StaticMeasuresScript.Instance.GetCoinSize(), this._coins[i].transform.position.y - StaticMeasuresScript.Instance.GetCoinSize());
+                _coin.max = new Vector2(this._coins[i].transform.position.x + StaticMeasuresScript.Instance.GetCoinSize() / 2.0f, this._coins[i].transform.position.y + StaticMeasuresScript.Instance.GetCoinSize() / 2.0f);
+                _coin.min = new Vector2(this._coins[i].transform.position.x - StaticMeasuresScript.Instance.GetCoinSize() / 2.0f, this._coins[i].transform.position.y - StaticMeasuresScript.Instance.GetCoinSize() / 2.0f);
 
                 if (this.TestAABBOverlap(_range, _coin))
                 {
@@ -73,8 +75,8 @@ public class AABBCollisions : ACoinsCollisions
         _point.min = new Vector2(this._player.transform.position.x - StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y - StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
 
         AABB _range;
-        _range.max = _point.max.x > this._previous.max.x ? _point.max : this._previous.max;
-        _range.min = _point.min.x < this._previous.min.x ? _point.min : this._previous.min;
+        _range.max = new Vector2(Mathf.Max(_point.max.x, this._previous.max.x), Mathf.Max(_point.max.y, this._previous.max.y));
+        _range.min = new Vector2(Mathf.Min(_point.min.x, this._previous.min.x), Mathf.Min(_point.min.y, this._previous.min.y));
 
         Gizmos.color = Color.green;
         Gizmos.DrawLine(new Vector3(_range.min.x, _range.min.y, this._player.transform.position.z), new Vector3(_range.min.x, _range.max.y, this._player.transform.position.z));

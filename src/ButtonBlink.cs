@@ -32,6 +32,7 @@ public class ButtonBlink : MonoBehaviour
     public void StartColorSwap()
     {
         _lerp = true;
+        StopAllCoroutines();
         StartCoroutine(StartScreenColorLerp());
     }
 

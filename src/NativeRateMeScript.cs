@@ -84,7 +84,7 @@ public class NativeRateMeScript : MonoBehaviour {
 		switch(btnIndex){
 			case 0: // rate
 				if(Application.platform == RuntimePlatform.IPhonePlayer){
-					if(SystemInfo.operatingSystem.Contains("6")){
+					if(SystemInfo.operatingSystem.Contains("OS 6.")){
 						Application.OpenURL(string.Format("itms-apps://itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews?type=Purple+Software&id={0}", GetAppId));
 					} else {
 						Application.OpenURL(string.Format("itms-apps://itunes.apple.com/app/id{0}", GetAppId));

@@ -46,7 +46,7 @@ public class SpeedControllerScript : MonoBehaviour
         {
             _speedBase *= .7f;
             _newSpeedAdditive *= .7f;
-            _initSpeed += .7f;
+            _initSpeed *= .7f;
         }
     }
 
