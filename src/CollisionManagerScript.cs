@@ -82,7 +82,7 @@ public class CollisionManagerScript : MonoBehaviour
         this._coins.Add(coin);
     }
 
-    public void RegiesterPlayer(PlayerScript player)
+    public void RegisterPlayer(PlayerScript player)
     {
         this._player = player;
     }

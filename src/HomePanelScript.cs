@@ -168,7 +168,7 @@ public class HomePanelScript : MonoBehaviour
 		_currentColor = current;
 
 		for (int i = 0; i < _buttons.Length; i++) {
-			SetUIPallette(_buttons[i].Img, _buttons[i].Size);
+			SetUIPalette(_buttons[i].Img, _buttons[i].Size);
 
 			if( _buttons[i]._shouldBlink )
 			{
@@ -275,7 +275,7 @@ public class HomePanelScript : MonoBehaviour
 		ShowStartUI (true);
 	}
 
-	public void SetUIPallette (Image img, int buttonSize)
+	public void SetUIPalette (Image img, int buttonSize)
 	{
 		Color[] colors = new Color[4];
 		

@@ -137,11 +137,11 @@ public class PaletteShopScript : MonoBehaviour {
 			PlayerPrefs.SetInt("COINS", coins - _data.GetPalettes()[_selectedIndex].price);
 			_data.GetPalettes()[_selectedIndex].Buy();
 
-			int pss_count = 0;
+			int boughtCount = 0;
 			for (int i = 0; i < _data.GetPalettes().Count; i++)
 			{
 			  if(_data.GetPalettes()[i].IsBought())
-				pss_count++;
+				boughtCount++;
 			}
 
 			OnPaletteBought(_data.GetPalettes()[_selectedIndex]);

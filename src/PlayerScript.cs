@@ -16,7 +16,7 @@ public class PlayerScript : MonoBehaviour
 
         _bounds = GetComponent<SpriteRenderer>().bounds;
 
-        CollisionManagerScript.Instance.RegiesterPlayer(this);
+        CollisionManagerScript.Instance.RegisterPlayer(this);
     }
 
     private void OnDrawGizmos()

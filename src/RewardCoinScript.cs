@@ -8,10 +8,10 @@ public class RewardCoinScript : MonoBehaviour {
 
 	public void CollectCoin() {
 		GetComponent<RectTransform>().localScale = Vector2.one * 1.8f;
-		StartCoroutine(AnimateCorutine());
+		StartCoroutine(AnimateCoroutine());
 	}
 
-	private IEnumerator AnimateCorutine() {
+	private IEnumerator AnimateCoroutine() {
 
 		while(GetComponent<RectTransform>().localScale.x > 1.01f) {
 			GetComponent<RectTransform>().localScale = Vector3.Lerp(GetComponent<RectTransform>().localScale, Vector2.one, Time.deltaTime * 12f);

@@ -14,7 +14,7 @@ public class ShipShopScript : MonoBehaviour {
 
     public static ShipShopHandler OnShipBought = delegate { };
 
-	//wewn?trzna logika
+	//wewnętrzna logika
 	[SerializeField]
 	RowData _data;
 	[SerializeField]

@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class SpeedControllerScript : MonoBehaviour
 {
-    public delegate void Speedandler(float _currentSpeed);
-    public static Speedandler OnSpeedChanged = (a) => { };
+    public delegate void SpeedHandler(float _currentSpeed);
+    public static SpeedHandler OnSpeedChanged = (a) => { };
 
     private float _speedAdditive = .1f;
     private float _logBase = 1.02f;
