@@ -18,7 +18,7 @@ public class CoinsUIScript : MonoBehaviour
         ShipShopScript.OnShipBought += CheckAfterBuying;
         BuyPanelScript.OnOpenShop += Show;
         BuyPanelScript.OnCloseShop += Show;
-        PurchaserScript.OnSqrsPackPurchase += AddCoins; ;
+        PurchaserScript.OnSqrsPackPurchase += AddCoins;
     }
 
     private void OnDestroy()

@@ -47,24 +47,20 @@ public class PlayerPositionScript : MonoBehaviour
         Camera mainCam = Camera.main;
         float maxOffset = (mainCam.orthographicSize * mainCam.aspect) - (StaticMeasuresScript.Instance.GetBlockSize() * .4f);
 
-        float newPosXRef = _posX;
-        float tempPosX = newPosXRef;
+        _moveCount = Mathf.Clamp(moveCount, moveCount, 2);
 
-        _moveCount = moveCount;
-        _moveCount = Mathf.Clamp(_moveCount, moveCount, 2);
-
-        newPosXRef = Mathf.Clamp(newPosXRef + offset, -maxOffset, maxOffset);
+        float newPosX = Mathf.Clamp(_posX + offset, -maxOffset, maxOffset);
         
-        if (tempPosX == newPosXRef)
+        if (_posX == newPosX)
             return;
 
         SFXControllerScript.Instance.Play("move");
-        _posX = newPosXRef;
+        _posX = newPosX;
 
         if (_turnCoroutine != null)
             StopCoroutine(_turnCoroutine);
 
-        _turnCoroutine = TurnCoroutine(newPosXRef, angleMultiplier, moveCount, direction);
+        _turnCoroutine = TurnCoroutine(newPosX, angleMultiplier, moveCount, direction);
         StartCoroutine(_turnCoroutine);
     }
 
@@ -72,9 +68,7 @@ public class PlayerPositionScript : MonoBehaviour
     {
         _posX = 0;
 
-        float newPosXRef = _posX;
-
-        _turnCoroutine = TurnCoroutine(newPosXRef, 0, 1, string.Empty);
+        _turnCoroutine = TurnCoroutine(_posX, 0, 1, string.Empty);
         StartCoroutine(_turnCoroutine);
     }
 

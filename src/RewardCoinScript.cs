@@ -19,8 +19,8 @@ public class RewardCoinScript : MonoBehaviour {
 		}
 
 		while(GetComponent<RectTransform>().localScale.sqrMagnitude > 0.1f) {
-			float XPos = transform.parent.transform.parent.GetComponent<RectTransform>().offsetMin.x;
-			float YPos = transform.parent.transform.parent.GetComponent<RectTransform>().offsetMin.y;
+			float XPos = transform.parent.parent.GetComponent<RectTransform>().offsetMin.x;
+			float YPos = transform.parent.parent.GetComponent<RectTransform>().offsetMin.y;
 			GetComponent<RectTransform>().anchoredPosition = Vector3.Lerp(GetComponent<RectTransform>().anchoredPosition, new Vector2(XPos, YPos), Time.deltaTime * 8f);
 			GetComponent<RectTransform>().localScale = Vector3.Lerp(GetComponent<RectTransform>().localScale, new Vector2(0f, 0f), Time.deltaTime * 6f);
 			yield return null;

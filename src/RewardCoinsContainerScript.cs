@@ -62,7 +62,7 @@ public class RewardCoinsContainerScript : MonoBehaviour {
 					coinCol.GetChild(i).gameObject.SetActive(true);
 					int position = 600 - i * 200;
 					coinCol.GetChild(i).GetComponent<RectTransform>().anchoredPosition = Vector3.Lerp(coinCol.GetChild(i).GetComponent<RectTransform>().anchoredPosition,
-								new Vector2(coinCol.GetChild(3).GetComponent<RectTransform>().anchoredPosition.x, position), Time.deltaTime * 8f);;
+								new Vector2(coinCol.GetChild(3).GetComponent<RectTransform>().anchoredPosition.x, position), Time.deltaTime * 8f);
 				}
 			}
 
@@ -91,9 +91,9 @@ public class RewardCoinsContainerScript : MonoBehaviour {
 		while(currentScore < updatedScore) {
 			currentScore += 2;
 			_coinsText.text = currentScore.ToString();
-			_coinsText.GetComponent<Text>().fontSize += 10;
+			_coinsText.fontSize += 10;
 			yield return new WaitForSeconds(0.01f);
-			_coinsText.GetComponent<Text>().fontSize -= 10;
+			_coinsText.fontSize -= 10;
 		}
 
 		currentScore = updatedScore;

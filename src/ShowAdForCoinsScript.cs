@@ -103,9 +103,8 @@ public class ShowAdForCoinsScript : MonoBehaviour {
 	void HideButton (int reward) {
 		_stripes.SetActive(true);
 		_buyButton.enabled = false;		
-		Color color = _adButtonDisabledColor;
-		_sqrsImage.color = color;
-		_amountText.color = color;		
+		_sqrsImage.color = _adButtonDisabledColor;
+		_amountText.color = _adButtonDisabledColor;		
 	}
 
 	void ShowButton (RowData.Palette palette) {
@@ -132,8 +131,7 @@ public class ShowAdForCoinsScript : MonoBehaviour {
 		}
 		_stripes.SetActive(false);
 		_buyButton.enabled = true;		
-		Color color = _adButtonEnabledColor;
-		_sqrsImage.color = color;
-		_amountText.color = color;	
+		_sqrsImage.color = _adButtonEnabledColor;
+		_amountText.color = _adButtonEnabledColor;	
 	}
 }

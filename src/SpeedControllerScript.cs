@@ -55,7 +55,7 @@ public class SpeedControllerScript : MonoBehaviour
         _speedBase += _speedAdditive;
         _newSpeedAdditive = _initSpeed;
         
-        _initSpeed = ((float)Mathf.Log((_speedBase + _logOffset), _logBase) - _offset) * _logMulti;
+        _initSpeed = (Mathf.Log((_speedBase + _logOffset), _logBase) - _offset) * _logMulti;
         _newSpeedAdditive = _initSpeed - _newSpeedAdditive;
 
         OnSpeedChanged(_initSpeed);

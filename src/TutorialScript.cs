@@ -70,13 +70,13 @@ public class TutorialScript : MonoBehaviour {
 	void ShowFirstPanel(){
 		OnTutorialScreen(0);
 		for(int i = 0; i<_tutPanels1.Length; i++){
-			_tutPanels1[i].GetComponent<Animator>().SetTrigger("show");
+			_tutPanels1[i].SetTrigger("show");
 		}
 	}
 
 	public void ShowSecondPanel(){
 		for(int i = 0; i<_tutPanels1.Length; i++){
-			_tutPanels1[i].GetComponent<Animator>().SetTrigger("hide");
+			_tutPanels1[i].SetTrigger("hide");
 		}
 		StartCoroutine(SecondPanelDelay());
 	}
@@ -85,7 +85,7 @@ public class TutorialScript : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		OnTutorialScreen(1);
 		for(int i = 0; i<_tutPanels2.Length; i++){
-			_tutPanels2[i].GetComponent<Animator>().SetTrigger("show");
+			_tutPanels2[i].SetTrigger("show");
 		}
 	}
 
@@ -94,7 +94,7 @@ public class TutorialScript : MonoBehaviour {
 		_playerPos = _shipScript._playerPosScript;
 		_playerPos.ResetPositionAfterTutorial();
 		for(int i = 0; i<_tutPanels2.Length; i++){
-			_tutPanels2[i].GetComponent<Animator>().SetTrigger("hide");
+			_tutPanels2[i].SetTrigger("hide");
 		}
 		StartCoroutine(ThirdPanelDelay());
 	}
@@ -103,13 +103,13 @@ public class TutorialScript : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		OnTutorialScreen(2);
 		for(int i = 0; i<_tutPanels3.Length; i++){
-			_tutPanels3[i].GetComponent<Animator>().SetTrigger("show");
+			_tutPanels3[i].SetTrigger("show");
 		}
 	}
 
 	public void HideThirdPanel(){
 		for(int i = 0; i<_tutPanels3.Length; i++){
-			_tutPanels3[i].GetComponent<Animator>().SetTrigger("hide");
+			_tutPanels3[i].SetTrigger("hide");
 		}
 		StartCoroutine(StartDelay());
 	}
