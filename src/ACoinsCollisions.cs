@@ -6,11 +6,6 @@ public abstract class ACoinsCollisions
     protected PlayerScript _player;
     protected List<CoinScript> _coins = new List<CoinScript>();
 
-    protected ACoinsCollisions()
-    {
-
-    }
-
     public abstract void CheckCoinsCollision();
     public abstract void Draw();
 

@@ -9,10 +9,6 @@ public class CoinManagerScript : MonoBehaviour
 
     private Transform _colorChanger;
 
-    public CoinManagerScript()
-    {
-    }
-
     public static CoinManagerScript Instance
     {
         get

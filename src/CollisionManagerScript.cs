@@ -14,10 +14,6 @@ public class CollisionManagerScript : MonoBehaviour
 
     private ACoinsCollisions _collisions;
 
-    public CollisionManagerScript()
-    {
-    }
-
     public static CollisionManagerScript Instance
     {
         get
