@@ -36,13 +36,13 @@ public class MarkerScript : MonoBehaviour
 		ShowMarkers ();
 		float x = -StaticMeasuresScript.Instance.GetBlockSize () - StaticMeasuresScript.Instance.GetBlockSize () * 0.1f;
 
-		float dump = StaticMeasuresScript.Instance.GetBlockSize () * 0.55f;
+		float spacing = StaticMeasuresScript.Instance.GetBlockSize () * 0.55f;
 
 		Camera cam = Camera.main;
 
 		for (int i = 0; i < _markers.Length; i++) {
 			_markers[i].position = new Vector3( x , -cam.orthographicSize + StaticMeasuresScript.Instance.GetBlockSize () - 0.1f , cam.transform.position.z + 1) ;
-			x += dump;
+			x += spacing;
 		}
 	}
 

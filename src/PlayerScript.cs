@@ -26,10 +26,10 @@ public class PlayerScript : MonoBehaviour
 
         for (int i = 0; i < Collider.Length - 1; i++)
         {
-            Vector3 temp = new Vector3(transform.position.x + Collider[i].x, transform.position.y + Collider[i].y, transform.position.z);
-            Vector3 temp1 = new Vector3(transform.position.x + Collider[i + 1].x, transform.position.y + Collider[i + 1].y, transform.position.z);
+            Vector3 from = new Vector3(transform.position.x + Collider[i].x, transform.position.y + Collider[i].y, transform.position.z);
+            Vector3 to = new Vector3(transform.position.x + Collider[i + 1].x, transform.position.y + Collider[i + 1].y, transform.position.z);
 
-            Gizmos.DrawLine(temp, temp1);
+            Gizmos.DrawLine(from, to);
         }
     }
 }

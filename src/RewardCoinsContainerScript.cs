@@ -85,19 +85,19 @@ public class RewardCoinsContainerScript : MonoBehaviour {
 				}
 			}
 
-		int currentScore = Convert.ToInt32(_coinsText.text);
-		int updatedScore = currentScore + _reward;
+		int currentCoins = Convert.ToInt32(_coinsText.text);
+		int updatedCoins = currentCoins + _reward;
 
-		while(currentScore < updatedScore) {
-			currentScore += 2;
-			_coinsText.text = currentScore.ToString();
+		while(currentCoins < updatedCoins) {
+			currentCoins += 2;
+			_coinsText.text = currentCoins.ToString();
 			_coinsText.fontSize += 10;
 			yield return new WaitForSeconds(0.01f);
 			_coinsText.fontSize -= 10;
 		}
 
-		currentScore = updatedScore;
-		_coinsText.text = currentScore.ToString();
+		currentCoins = updatedCoins;
+		_coinsText.text = currentCoins.ToString();
 
 		yield return new WaitForSeconds(0.5f);
 

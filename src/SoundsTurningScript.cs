@@ -18,7 +18,7 @@ public class SoundsTurningScript : MonoBehaviour {
 		SoundButtonScript.OnSoundSettingChanged -= EnableSounds;
 	}
 
-	IEnumerator _fadeInMusic(){
+	IEnumerator FadeInMusicCoroutine(){
 		while(_mainTitle.volume < _maxVolume - 0.1f){
 			_mainTitle.volume = Mathf.Lerp(_mainTitle.volume, _maxVolume, Time.deltaTime * 5f);
 			yield return null;
@@ -26,7 +26,7 @@ public class SoundsTurningScript : MonoBehaviour {
 		_mainTitle.volume = _maxVolume;
 	}
 
-	IEnumerator _fadeOutMusic(){
+	IEnumerator FadeOutMusicCoroutine(){
 		while(_mainTitle.volume > 0.1f){
 			_mainTitle.volume = Mathf.Lerp(_mainTitle.volume, 0f, Time.deltaTime * 5f);
 			yield return null;
@@ -36,13 +36,13 @@ public class SoundsTurningScript : MonoBehaviour {
 
 	void FadeOutMusic(){
 		if(_fadeCoroutine != null) StopCoroutine(_fadeCoroutine);
-		_fadeCoroutine = _fadeOutMusic();
+		_fadeCoroutine = FadeOutMusicCoroutine();
 		StartCoroutine(_fadeCoroutine);
 	}
 
 	void FadeInMusic(){
 		if(_fadeCoroutine != null) StopCoroutine(_fadeCoroutine);
-		_fadeCoroutine = _fadeInMusic();
+		_fadeCoroutine = FadeInMusicCoroutine();
 		StartCoroutine(_fadeCoroutine);
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SpeedControllerScript : MonoBehaviour
 {
-    public delegate void SpeedHandler(float _currentSpeed);
+    public delegate void SpeedHandler(float currentSpeed);
     public static SpeedHandler OnSpeedChanged = (a) => { };
 
     private float _speedAdditive = .1f;
