@@ -15,19 +15,13 @@ public class AABBCollisions : ACoinsCollisions
     {
         this._player = player;
         this._coins = coins;
-        this._previous.max = new Vector2(player.transform.position.x + StaticMeasuresScript.Instance.GetShipSize() / 2.0f, player.transform.position.y + StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
-        this._previous.min = new Vector2(player.transform.position.x - StaticMeasuresScript.Instance.GetShipSize() / 2.0f, player.transform.position.y - StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
+        this._previous = this.GetShipBox();
     }
 
     public override void CheckCoinsCollision()
     {
-        AABB _point;
-        _point.max = new Vector2(this._player.transform.position.x + StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y + StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
-        _point.min = new Vector2(this._player.transform.position.x - StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y - StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
-
-        AABB _range;
-        _range.max = new Vector2(Mathf.Max(_point.max.x, this._previous.max.x), Mathf.Max(_point.max.y, this._previous.max.y));
-        _range.min = new Vector2(Mathf.Min(_point.min.x, this._previous.min.x), Mathf.Min(_point.min.y, this._previous.min.y));
+        AABB _point = this.GetShipBox();
+        AABB _range = this.GetSweptBox(_point);
 
         for (int i = 0; i < this._coins.Count; i++)
         {
@@ -45,6 +39,22 @@ public class AABBCollisions : ACoinsCollisions
         }
         
         this._previous = _point;
+    }
+
+    private AABB GetShipBox()
+    {
+        AABB _box;
+        _box.max = new Vector2(this._player.transform.position.x + StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y + StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
+        _box.min = new Vector2(this._player.transform.position.x - StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y - StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
+        return _box;
+    }
+
+    private AABB GetSweptBox(AABB point)
+    {
+        AABB _range;
+        _range.max = new Vector2(Mathf.Max(point.max.x, this._previous.max.x), Mathf.Max(point.max.y, this._previous.max.y));
+        _range.min = new Vector2(Mathf.Min(point.min.x, this._previous.min.x), Mathf.Min(point.min.y, this._previous.min.y));
+        return _range;
     }
 
     private bool TestAABBOverlap(AABB a, AABB b)
@@ -70,13 +80,7 @@ public class AABBCollisions : ACoinsCollisions
             return;
         }
 
-        AABB _point;
-        _point.max = new Vector2(this._player.transform.position.x + StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y + StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
-        _point.min = new Vector2(this._player.transform.position.x - StaticMeasuresScript.Instance.GetShipSize() / 2.0f, this._player.transform.position.y - StaticMeasuresScript.Instance.GetShipSize() / 2.0f);
-
-        AABB _range;
-        _range.max = new Vector2(Mathf.Max(_point.max.x, this._previous.max.x), Mathf.Max(_point.max.y, this._previous.max.y));
-        _range.min = new Vector2(Mathf.Min(_point.min.x, this._previous.min.x), Mathf.Min(_point.min.y, this._previous.min.y));
+        AABB _range = this.GetSweptBox(this.GetShipBox());
 
         Gizmos.color = Color.green;
         Gizmos.DrawLine(new Vector3(_range.min.x, _range.min.y, this._player.transform.position.z), new Vector3(_range.min.x, _range.max.y, this._player.transform.position.z));
